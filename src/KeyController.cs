@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class KeyController : MonoBehaviour
+{
+    BoxCollider2D keyCollider;
+    public GameObject keyImage;
+    private AudioSource sharedAudio;
+    public AudioClip keyPickupAudio;
+    // Start is called before the first frame update
+    void Start()
+    {
+        sharedAudio = GameObject.Find("SharedAudio").GetComponent<AudioSource>();
+        keyCollider = GetComponent<BoxCollider2D>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+    private void OnTriggerEnter2D(Collider2D collision) {
+            if(collision.gameObject.CompareTag("Player"))
+                Destroy(gameObject);
+        
+    }
+
+    /// <summary>
+    /// Pickup effects run on destroy, so any destruction of this object grants the key and shows
+    /// the icon.
+    /// </summary>
+    private void OnDestroy() {
+        sharedAudio.PlayOneShot(keyPickupAudio);
+        // Controller reads hasKey when touching the chest.
+        GameObject.Find("Player").GetComponent<Controller>().hasKey = true;
+        keyImage.SetActive(true);
+    }
+}
