@@ -182,7 +182,7 @@ public class EyeController : MonoBehaviour
     private void advance(){
         if(Mathf.Abs(eyeRB.velocity.magnitude) > speedLimit){
             if(eyeRB.velocity.x > 0){
-                eyeRB.velocity = -eyeRB.velocity.normalized * speedLimit;
+                eyeRB.velocity = eyeRB.velocity.normalized * speedLimit;
             }else if(eyeRB.velocity.x < 0){
                 eyeRB.velocity = eyeRB.velocity.normalized* speedLimit;
             }
