@@ -32,7 +32,10 @@ public static class Level
         player.transform.localScale = new Vector3(85, 85, 1);
         player.AddComponent<Rigidbody2D>().gravityScale = 10;
         add<CapsuleCollider2D>(player, 10, 16);
-        add<BoxCollider2D>(player, 8, 2).offset = new Vector2(0, -7);
+        // The feet only sense Ground; the body lands and collides.
+        var feet = add<BoxCollider2D>(player, 8, 2);
+        feet.offset = new Vector2(0, -7);
+        feet.isTrigger = true;
         player.AddComponent<Animator>();
         player.AddComponent<AudioSource>();
         var sword = thing("Sword", "Untagged", 9, 0);
