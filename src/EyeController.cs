@@ -161,7 +161,7 @@ public class EyeController : MonoBehaviour
                     attackStartTimetemp = Time.time;
                 }
             }
-        }else{
+        }else if(isAlive == false){
             // Removed one second after timeElapsed; die() sets it so the death animation gets that
             // second.
             if(Time.time > (timeElapsed + 1f)){

@@ -175,7 +175,7 @@ public class GoblinController : MonoBehaviour
                 }
                 
             }
-        }else{
+        }else if(isAlive == false){
             // Removed one second after timeElapsed; die() sets it so the death animation gets that
             // second.
             if(Time.time > (timeElapsed + 1f))

@@ -145,11 +145,11 @@ public class JobTests
         Assert.False(shown("Heart1"));
         Assert.True(GameObject.Find("GameManager").GetComponent<GameManager>().gameOverPanel.activeInHierarchy);
         Assert.Equal(0, Time.timeScale);
+        var goblin = GameObject.Find("Goblin").transform.position.x;
         float stopped = x;
-        int hurt = heard("hurt");
         frames(100, "d");
         Assert.Equal(stopped, x);
-        Assert.Equal(hurt, heard("hurt"));
+        Assert.Equal(goblin, GameObject.Find("Goblin").transform.position.x);
     }
 
     [Fact]
