@@ -108,7 +108,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         public Transform parent;
-        public Vector3 localPosition;
+        Vector3 localPosition;
         public Vector3 localScale = new Vector3(1, 1, 1);
         public Quaternion rotation;
 
