@@ -59,7 +59,6 @@ public static class Level
         controller.deathSound = clip("death");
 
         var camera = thing("Camera", "Untagged", 20, 0).AddComponent<CameraController>();
-        camera.transform.position = new Vector3(20, 0, -10);
         camera.startAnchorPoint = 0;
         camera.endAnchorPoint = 250;
         camera.offset = 20;
