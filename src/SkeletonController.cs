@@ -116,8 +116,10 @@ public class SkeletonController : MonoBehaviour
     //the damage source is a non-charged player attack, so if its not attacking, can't do damage! but still play hit sound
     private void takeDamage(int damage){
         sharedAudio.PlayOneShot(takeHitSound);
-        // Taking damage ends the vulnerable window at once.
+        // Taking damage ends the vulnerable window at once, and the swing with it.
         isAttacking = false;
+        attackOneCollider.SetActive(false);
+        attackTwoCollider.SetActive(false);
         if(health == 3){
             GameObject.Find("Pot3").SetActive(false);
         }else if(health == 2){

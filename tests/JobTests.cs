@@ -311,10 +311,13 @@ public class JobTests
         Assert.True(shown("Pot1"));
         place("Player", 216, -32);
         until(() => skeleton.isAttacking);
+        frames(20);
+        Assert.True(skeleton.attackOneCollider.activeInHierarchy);
         frames(1, "mouse0");
         frames(1);
         Assert.False(shown("Pot1"));
         Assert.True(dead(skeleton.gameObject));
+        Assert.False(skeleton.attackOneCollider.activeInHierarchy);
         int swings = heard("skeleton swing");
         frames(200);
         Assert.False(skeleton.isAttacking);
