@@ -99,10 +99,6 @@ public class Controller : MonoBehaviour
             moveLeft();
         }
 
-        if(isInAir){
-            playerRB.AddForce(new Vector2(0,-gravityForce));
-        }
-
         if(!movingLeft && !movingRight){
             slowDown();
         }
