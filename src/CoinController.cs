@@ -4,6 +4,7 @@ public class CoinController : MonoBehaviour
 {
     CapsuleCollider2D coinCollider;
     GameManager gameManager;
+    private bool isCollected;
     // Start is called before the first frame update
     void Start()
     {
@@ -20,15 +21,21 @@ public class CoinController : MonoBehaviour
     /// Only objects tagged Player collect the coin.
     /// </summary>
     private void OnTriggerEnter2D(Collider2D collision) {
-            if(collision.gameObject.CompareTag("Player"))
+            if(collision.gameObject.CompareTag("Player")){
+                isCollected = true;
                 Destroy(gameObject);
+            }
         
     }
 
     /// <summary>
-    /// The coin is counted when destroyed, so any destruction of this object adds one.
+    /// The coin is counted when destroyed, once the player has touched it; a scene unload also
+    /// destroys it, and then adds nothing.
     /// </summary>
     private void OnDestroy() {
+        if(isCollected == false){
+            return;
+        }
         gameManager.addCoin();
     }
 }

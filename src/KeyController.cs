@@ -6,6 +6,7 @@ public class KeyController : MonoBehaviour
     public GameObject keyImage;
     private AudioSource sharedAudio;
     public AudioClip keyPickupAudio;
+    private bool isPickedUp;
     // Start is called before the first frame update
     void Start()
     {
@@ -19,16 +20,21 @@ public class KeyController : MonoBehaviour
         
     }
     private void OnTriggerEnter2D(Collider2D collision) {
-            if(collision.gameObject.CompareTag("Player"))
+            if(collision.gameObject.CompareTag("Player")){
+                isPickedUp = true;
                 Destroy(gameObject);
+            }
         
     }
 
     /// <summary>
-    /// Pickup effects run on destroy, so any destruction of this object grants the key and shows
-    /// the icon.
+    /// Pickup effects run on destroy, once the player has touched the key; a scene unload also
+    /// destroys it, and then grants nothing.
     /// </summary>
     private void OnDestroy() {
+        if(isPickedUp == false){
+            return;
+        }
         sharedAudio.PlayOneShot(keyPickupAudio);
         // Controller reads hasKey when touching the chest.
         GameObject.Find("Player").GetComponent<Controller>().hasKey = true;
